@@ -1,9 +1,9 @@
 using Unity.Netcode;
 using UnityEngine;
 
-namespace Diversity;
+namespace Diversity.Misc;
 
-public class DiversityBehaviour : MonoBehaviour
+public class BreakerBoxRevamp : MonoBehaviour
 {
     /// <summary>
     /// Starts at 3 and is never changed within this class.

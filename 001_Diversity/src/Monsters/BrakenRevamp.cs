@@ -479,5 +479,86 @@ namespace Diversity.Monsters
                 CheckRadars();
             }
         }
+
+        /// <summary>
+        /// Registers the RPC handlers below by id, as Netcode's post-processing does; Diversity.Awake
+        /// invokes it.
+        /// </summary>
+        [RuntimeInitializeOnLoadMethod]
+        internal static void InitializeRPCS_BrakenRevamp()
+        {
+            NetworkManager.__rpc_func_table.Add(1895068683u, __rpc_handler_1895068683);
+            NetworkManager.__rpc_func_table.Add(1831911888u, __rpc_handler_1831911888);
+            NetworkManager.__rpc_func_table.Add(3377798347u, __rpc_handler_3377798347);
+            NetworkManager.__rpc_func_table.Add(4170450167u, __rpc_handler_4170450167);
+            NetworkManager.__rpc_func_table.Add(3234580034u, __rpc_handler_3234580034);
+            NetworkManager.__rpc_func_table.Add(1930940738u, __rpc_handler_1930940738);
+        }
+
+        private static void __rpc_handler_1895068683(NetworkBehaviour target, FastBufferReader reader, __RpcParams rpcParams)
+        {
+            var networkManager = target.NetworkManager;
+            if ((object)networkManager != null && networkManager.IsListening)
+            {
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.Server;
+                ((BrakenRevamp)target).ResetAnimationServerRpc();
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.None;
+            }
+        }
+
+        private static void __rpc_handler_1831911888(NetworkBehaviour target, FastBufferReader reader, __RpcParams rpcParams)
+        {
+            var networkManager = target.NetworkManager;
+            if ((object)networkManager != null && networkManager.IsListening)
+            {
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.Client;
+                ((BrakenRevamp)target).ResetAnimationClientRpc();
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.None;
+            }
+        }
+
+        private static void __rpc_handler_3377798347(NetworkBehaviour target, FastBufferReader reader, __RpcParams rpcParams)
+        {
+            var networkManager = target.NetworkManager;
+            if ((object)networkManager != null && networkManager.IsListening)
+            {
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.Server;
+                ((BrakenRevamp)target).MaxAngerServerRpc();
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.None;
+            }
+        }
+
+        private static void __rpc_handler_4170450167(NetworkBehaviour target, FastBufferReader reader, __RpcParams rpcParams)
+        {
+            var networkManager = target.NetworkManager;
+            if ((object)networkManager != null && networkManager.IsListening)
+            {
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.Client;
+                ((BrakenRevamp)target).MaxAngerClientRpc();
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.None;
+            }
+        }
+
+        private static void __rpc_handler_3234580034(NetworkBehaviour target, FastBufferReader reader, __RpcParams rpcParams)
+        {
+            var networkManager = target.NetworkManager;
+            if ((object)networkManager != null && networkManager.IsListening)
+            {
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.Server;
+                ((BrakenRevamp)target).FlickerLightsServerRpc();
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.None;
+            }
+        }
+
+        private static void __rpc_handler_1930940738(NetworkBehaviour target, FastBufferReader reader, __RpcParams rpcParams)
+        {
+            var networkManager = target.NetworkManager;
+            if ((object)networkManager != null && networkManager.IsListening)
+            {
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.Client;
+                ((BrakenRevamp)target).FlickerLightsClientRpc();
+                ((BrakenRevamp)target).__rpc_exec_stage = __RpcExecStage.None;
+            }
+        }
     }
 }

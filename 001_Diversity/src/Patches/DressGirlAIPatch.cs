@@ -1,4 +1,5 @@
 using System.Linq;
+using Diversity.Misc;
 using Diversity.Monsters;
 using Diversity.Player;
 using HarmonyLib;
