@@ -57,6 +57,7 @@ namespace Diversity.Monsters
                     if (currentAgentSpeed == previousAgentSpeed)
                     {
                         hasBeenhit = false;
+                        timeElapsed = 0;
                     }
                     crawler.agent.speed = currentAgentSpeed;
                     crawler.agent.acceleration = currentAgentAcceleration;
@@ -74,6 +75,8 @@ namespace Diversity.Monsters
                         Diversity.mls.LogInfo("Crawler debuff hit is over.");
                         hasBeenhit = false;
                         timeElapsed = 0;
+                        crawler.agent.speed = previousAgentSpeed;
+                        crawler.agent.acceleration = previousAgentAcceleration;
                     }
                 }
                 if (onCooldown && cooldown > 3)
