@@ -190,7 +190,7 @@ public class DiversityAI : NetworkBehaviour
                     isAlerted = false;
                     
                     if (usesNavMesh) 
-                        SetTarget(targetPlayer);
+                        SetTarget(closestPlayer);
                     else
                         chasingPlayer = true;
                 }
