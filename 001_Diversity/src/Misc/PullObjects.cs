@@ -13,6 +13,9 @@ public class PullObjects : MonoBehaviour
 
     private void Update()
     {
+        // An item gone from the level (destroyed) no longer Updates, so GrabbableObjectPatch can't
+        // let go of it.
+        props.RemoveAll(prop => !prop);
         foreach (var prop in props)
         {
             // A held item goes with the one holding it.
