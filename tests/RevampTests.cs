@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using Diversity;
 using Diversity.Misc;
 using Diversity.Monsters;
 using Diversity.Player;
+using HarmonyLib;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.InputSystem;
@@ -11,6 +13,10 @@ using Xunit;
 
 public class RevampTests
 {
+    private static readonly List<float> strengths = new();
+
+    private static void Strength(float strength) => strengths.Add(System.MathF.Round(strength, 2));
+
     [Fact]
     public void HitCrawlerSlowsThenRecovers()
     {
@@ -75,6 +81,10 @@ public class RevampTests
     public void BlobCarriesTheItemsItCatches()
     {
         var player = Game.Start();
+        // A blob that is gone (listed first) keeps no other from letting go.
+        Host.Child(Game.Enemy<BlobAI>(Vector3.zero).gameObject, "Armature");
+        EngineLoop.Frame();
+        Object.Destroy(Object.FindObjectOfType<BlobAI>().gameObject);
         var blob = Game.Enemy<BlobAI>(Vector3.zero);
         var part = Host.Child(Host.Child(blob.gameObject, "Armature"), "Part").AddComponent<BoxCollider>();
         var item = Game.Item<GrabbableObject>(new Vector3(1, 0, 0));
@@ -134,6 +144,18 @@ public class RevampTests
         var centipede = Game.Enemy<CentipedeAI>(Vector3.zero);
         centipede.clingingToPlayer = player;
         Assert.True(Game.Ever(60f, () => { player.health = 100; return player.carryWeight == 1.5f; }, 0.25f));
+
+        // A hit's strength rises from 1 at full health to 2 at none.
+        var spy = new Harmony("spy");
+        spy.Patch(AccessTools.Method(typeof(PlayerRevamp), "ApplyConditions"), new HarmonyMethod(typeof(RevampTests), nameof(Strength)));
+        player.health = 70;
+        crawler.OnCollideWithPlayer(collider);
+        bug.OnCollideWithPlayer(collider);
+        EngineLoop.Run(2f);
+        player.health = 10;
+        blob.OnCollideWithPlayer(collider);
+        spy.UnpatchAll("spy");
+        Assert.Equal(new[] { 1.3f, 1.3f, 1.3f, 1.9f }, strengths);
 
         // None with PlayerConditions off, nor for a player without the revamp.
         player = Game.Start(() => Configuration.playerConditions.Value = false);

@@ -70,6 +70,16 @@ public class WatcherTests
         StartWithWatchers(2, () => Configuration.watcherWeight.Value = 0);
         EngineLoop.Run(1200f, 0.5f);
         Assert.Empty(Object.FindObjectsOfType<WatcherAI>());
+
+        // Player slots with no player in them don't lower the average insanity: at the highest
+        // factors each roll spawns one against an inside rarity of 70.
+        var player = StartWithWatchers(6);
+        for (var i = 0; i < 3; i++) Host.SpawnPlayer(new Vector3(0, 0, 80)).isPlayerControlled = false;
+        RoundManager.Instance.currentLevel.Enemies.Add(new SpawnableEnemyWithRarity { rarity = 70 });
+        new GameObject("node") { tag = "AINode" }.transform.position = new Vector3(0, 0, 40);
+        SpawnWatcher(player);
+        EngineLoop.Run(300f, 0.5f);
+        Assert.Equal(6, Object.FindObjectsOfType<WatcherAI>().Length);
     }
 
     [Fact]

@@ -70,7 +70,8 @@ public class DiversityAIManager : MonoBehaviour
         if (enemy.spawnAffectedByHazardLevel) weight *= 0.5f + "DCBAS".IndexOf(level.riskLevel[0]) / 4f;
         if (enemy.spawnAffectedByCurrentTime) weight *= 0.5f + TimeOfDay.Instance.normalizedTimeOfDay;
         if (enemy.spawnAffectedAverageInsanity)
-            weight *= 0.5f + StartOfRound.Instance.allPlayerScripts.Average(p => p.insanityLevel / p.maxInsanityLevel);
+            weight *= 0.5f + StartOfRound.Instance.allPlayerScripts.Where(p => p.isPlayerControlled)
+                .Average(p => p.insanityLevel / p.maxInsanityLevel);
         if (Random.value * (Configuration.watcherWeight.Value + level.Enemies.Sum(x => x.rarity)) >= weight) return;
 
         var nodes = GameObject.FindGameObjectsWithTag("AINode");

@@ -66,7 +66,7 @@ internal class BlobAIPatch
 
             // Strength grows as health falls. At 100 health it is 1 + (1 - 1) = 1, and at 0 health
             // it is 2.
-            revamp.ApplyConditions(DamageType.Burned, 1f + (1f - (playerControllerB.health / 100)));
+            revamp.ApplyConditions(DamageType.Burned, 1f + (1f - (playerControllerB.health / 100f)));
         }
     }
 }

@@ -42,7 +42,7 @@ internal class CentipedeAIPatch
             if (!revamp) return;
 
             // 1 at full health, rising to 2 at zero health.
-            revamp.ApplyConditions(DamageType.Mauled, 1f + (1f - (__instance.clingingToPlayer.health / 100)));
+            revamp.ApplyConditions(DamageType.Mauled, 1f + (1f - (__instance.clingingToPlayer.health / 100f)));
         }
     }
 }

@@ -76,7 +76,7 @@ internal class CrawlerAIPatch
             if (!revamp) return;
 
             // 1 at full health, up to 2 at zero health.
-            revamp.ApplyConditions(DamageType.Bitten, 1f + (1f - (playerControllerB.health / 100)));
+            revamp.ApplyConditions(DamageType.Bitten, 1f + (1f - (playerControllerB.health / 100f)));
         }
     }
 }

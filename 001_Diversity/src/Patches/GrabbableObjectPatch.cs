@@ -26,11 +26,11 @@ internal class GrabbableObjectPatch
 
         if (interval >= 0.25f)
         {
-            // Walks over a copy of the list. A null entry stops the whole pass for this tick.
+            // Walks over a copy of the list. A blob that is gone is skipped.
             foreach (var pull in StartOfRoundRevamp.Instance.currentBlobs.ToList())
             {
-                if (pull == null) return;
-                if (pull.gameObject == null) return;
+                if (pull == null) continue;
+                if (pull.gameObject == null) continue;
                 var distance = Vector3.Distance(__instance.transform.position, pull.transform.position);
 
                 if (pull.props.Contains(__instance.gameObject) && distance > 1f)

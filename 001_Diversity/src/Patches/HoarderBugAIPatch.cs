@@ -29,7 +29,7 @@ internal class HoarderBugAIPatch
                 if (!revamp) return;
 
                 // 1 at full health, up to 2 at zero health.
-                revamp.ApplyConditions(DamageType.Mauled, 1f + (1f - (playerControllerB.health / 100)));
+                revamp.ApplyConditions(DamageType.Mauled, 1f + (1f - (playerControllerB.health / 100f)));
             }
         }
     }
