@@ -82,10 +82,11 @@ public class RevampTests
     {
         var player = Game.Start();
         // A blob that is gone (listed first) keeps no other from letting go.
-        Host.Child(Game.Enemy<BlobAI>(Vector3.zero).gameObject, "Armature");
-        EngineLoop.Frame();
-        Object.Destroy(Object.FindObjectOfType<BlobAI>().gameObject);
         var blob = Game.Enemy<BlobAI>(Vector3.zero);
+        Host.Child(blob.gameObject, "Armature");
+        EngineLoop.Frame();
+        Object.Destroy(blob.gameObject);
+        blob = Game.Enemy<BlobAI>(Vector3.zero);
         var part = Host.Child(Host.Child(blob.gameObject, "Armature"), "Part").AddComponent<BoxCollider>();
         var item = Game.Item<GrabbableObject>(new Vector3(1, 0, 0));
         EngineLoop.Frame();
