@@ -78,8 +78,6 @@ namespace Unity.Netcode
         public bool TryGet(out NetworkObject found) => found = networkObject;
     }
 
-    public abstract class NetworkTransport : MonoBehaviour { }
-
     public class NetworkBehaviour : MonoBehaviour
     {
         public enum __RpcExecStage { None, Server, Client }
@@ -104,7 +102,12 @@ namespace Unity.Netcode
     }
 }
 
+namespace Unity.Netcode.Components
+{
+    public class NetworkTransform : NetworkBehaviour { }
+}
+
 namespace Unity.Netcode.Samples
 {
-    public class ClientNetworkTransform : NetworkBehaviour { }
+    public class ClientNetworkTransform : Components.NetworkTransform { }
 }

@@ -44,6 +44,15 @@ public class RevampTests
             EngineLoop.Run(3.5f, 0.25f);
             Assert.Equal(10f, crawler.agent.speed);
         }
+
+        // Each crawler keeps its own slow: two hit together are both still slowed at 1.5 s.
+        var other = Game.Enemy<CrawlerAI>(Vector3.zero);
+        other.gameObject.AddComponent<NavMeshAgent>().speed = 10f;
+        EngineLoop.Frame();
+        crawler.HitEnemy(1);
+        other.HitEnemy(1);
+        EngineLoop.Run(1.5f);
+        Assert.True(crawler.agent.speed < 10f && other.agent.speed < 10f);
     }
 
     [Fact]

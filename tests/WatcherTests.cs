@@ -130,7 +130,7 @@ public class WatcherTests
         watcher.FinishAnimation();
         Assert.True(Game.Ever(6f, () => !vent.occupied && vent.gameObject.activeSelf && vent.spawnTime == 30f && !watcher.meshRenderers[0].enabled));
         Assert.False(player.deadBody.gameObject.activeSelf);
-        Assert.Equal(2, Game.Sounds("screech").Length);
+        Assert.Equal(new[] { -60f, 10f }, Game.Sounds("screech").Select(s => s.transform.position.x).OrderBy(x => x));
 
         // Back in the vent, a hit on it scares it off.
         EngineLoop.Run(1.1f);
@@ -158,6 +158,11 @@ public class WatcherTests
         float Seen() => Enumerable.Range(0, 2000).Count(_ => watcher.IsPlayerVisible(player)) / 2000f;
 
         Assert.InRange(Seen(), 0.45f, 0.55f);
+        player.transform.position = new Vector3(0, 0, 3);
+        light.transform.position = new Vector3(0, 0, 3.5f);
+        Assert.InRange(Seen(), 0.85f, 0.95f);
+        player.transform.position = new Vector3(0, 0, 15);
+        light.transform.position = new Vector3(0, 0, 15.5f);
         light.enabled = false;
         Assert.Equal(0f, Seen());
         light.enabled = true;
@@ -188,6 +193,11 @@ public class WatcherTests
         Assert.True(Game.Ever(5f, () => watcher.chasingPlayer));
         Assert.Same(player, watcher.targetPlayer);
         Assert.False(watcher.agent.isStopped);
+        // Without a NavMesh it chases the player it saw too, past the 8 s recheck.
+        watcher.usesNavMesh = watcher.chasingPlayer = false;
+        watcher.targetPlayer = null;
+        Assert.True(Game.Ever(20f, () => watcher.chasingPlayer));
+        Assert.False(Game.Ever(9f, () => !watcher.chasingPlayer));
 
         // Hits take its health to 0 and it dies once; an invincible one keeps its health.
         var hand = (IHittable)watcher.colliders[1].GetComponent<AICollisionDetection>();

@@ -225,11 +225,11 @@ namespace Diversity.Monsters
         /// </summary>
         public void CheckInterval()
         {
-            // FindObjectOfType returns null when the level has no breaker box, so the calls below
-            // need one to exist.
+            // FindObjectOfType returns null when the level has no breaker box; the power cut is
+            // then skipped.
             BreakerBox breaker = UnityEngine.Object.FindObjectOfType<BreakerBox>();
             float roll = UnityEngine.Random.value;
-            if (roll < (float)Configuration.breakerChance.Value / 100)
+            if (roll < (float)Configuration.breakerChance.Value / 100 && breaker)
             {
                 breaker.SetSwitchesOff();
                 breaker.SwitchBreaker(false);

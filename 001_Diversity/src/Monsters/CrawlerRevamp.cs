@@ -12,11 +12,11 @@ namespace Diversity.Monsters
 
         /// <summary>
         /// slowAmount is read once when the class is first used, so later config changes are not
-        /// picked up; timeElapsed and cooldown are static and shared by every crawler.
+        /// picked up; timeElapsed and cooldown are each crawler's own.
         /// </summary>
         private static float slowAmount = Configuration.crawlerSlowAmount.Value;
-        private static float timeElapsed = 0f;
-        private static float cooldown = 0f;
+        private float timeElapsed = 0f;
+        private float cooldown = 0f;
 
         public bool onCooldown = false;
 

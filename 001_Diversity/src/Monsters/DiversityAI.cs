@@ -5,6 +5,7 @@ using Diversity.Misc;
 using Diversity.ScriptableObjects;
 using GameNetcodeStuff;
 using Unity.Netcode;
+using Unity.Netcode.Components;
 using Unity.Netcode.Samples;
 using UnityEngine;
 using UnityEngine.AI;
@@ -192,7 +193,10 @@ public class DiversityAI : NetworkBehaviour
                     if (usesNavMesh) 
                         SetTarget(closestPlayer);
                     else
+                    {
+                        targetPlayer = closestPlayer;
                         chasingPlayer = true;
+                    }
                 }
             }
         }
@@ -285,7 +289,7 @@ public class DiversityAI : NetworkBehaviour
     {
         // The RPC does nothing when a network transform component is present, leaving syncing to
         // that component.
-        if (GetComponent<ClientNetworkTransform>() || GetComponent<NetworkTransport>()) return;
+        if (GetComponent<ClientNetworkTransform>() || GetComponent<NetworkTransform>()) return;
         
         SyncTransformClientRpc(position, rotation);
     }
@@ -572,11 +576,11 @@ public class DiversityAI : NetworkBehaviour
 
 
 
-        // Lerp's t is clamped to 0..1, so visibility grows with distance up to viewDistance. For
+        // Lerp's t is clamped to 0..1, so visibility falls with distance to 0 at viewDistance. For
         // example, with light 1, no fog and dist 15 of 30, the result is 0.5. Focus adds 0.5 and
         // is clamped to 1.
-        float visibility = isFocused ? Mathf.Clamp01(Mathf.Lerp(0, lightVisibility * (1 -fogVisibility * 0.8f)  , dist / viewDistance) + 0.5f) 
-                            : Mathf.Lerp(0, lightVisibility * (1 -fogVisibility * 0.8f)  , dist / viewDistance);
+        float visibility = isFocused ? Mathf.Clamp01(Mathf.Lerp(lightVisibility * (1 -fogVisibility * 0.8f), 0  , dist / viewDistance) + 0.5f) 
+                            : Mathf.Lerp(lightVisibility * (1 -fogVisibility * 0.8f), 0  , dist / viewDistance);
 
         return visibility;
     }
@@ -600,9 +604,9 @@ public class DiversityAI : NetworkBehaviour
             {
                 if (player == playerInRange)
                 {
-                    // The direction is measured from transform.position, while the ray is cast
-                    // from viewPoint. The view cone is checked against the body's forward axis.
-                    Vector3 directionToTarget = (target.position - transform.position).normalized;
+                    // The direction is measured from viewPoint, where the ray is cast. The view
+                    // cone is checked against the body's forward axis.
+                    Vector3 directionToTarget = (target.position - viewPoint.position).normalized;
                     if (Vector3.Angle(transform.forward, directionToTarget) < viewAngle / 2)
                     {
                         float distanceToTarget = Vector3.Distance(viewPoint.position, target.position);
@@ -637,7 +641,7 @@ public class DiversityAI : NetworkBehaviour
             if (target.gameObject.name == "PlayerPhysicsBox" &&
                 target.parent.TryGetComponent<PlayerControllerB>(out var player))
             {
-                Vector3 directionToTarget = (target.position - transform.position).normalized;
+                Vector3 directionToTarget = (target.position - viewPoint.position).normalized;
                 if (Vector3.Angle(transform.forward, directionToTarget) < viewAngle / 2)
                 {
                     float distanceToTarget = Vector3.Distance(viewPoint.position, target.position);

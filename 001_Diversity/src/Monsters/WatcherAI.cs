@@ -597,9 +597,9 @@ namespace Diversity.Monsters
                 var volumeOffset = maxVolume - Mathf.Clamp(Vector3.Distance(currentVent.transform.position, vent.transform.position) / 250, 0, maxVolume);
                 if (volumeOffset > 0f)
                 {
-                    // Every scream plays from currentVent's position. Only the volume and
-                    // filtering depend on the other vent's distance.
-                    AudioSource source = DiversitySoundManager.PlaySound(DiversitySoundManager.SoundType.WatcherScreech, true, volumeOffset, 0.5f, false, currentVent.transform.position, 64f, 0f, 0f);
+                    // Each scream plays from its own vent. The volume and filtering depend on
+                    // that vent's distance from currentVent.
+                    AudioSource source = DiversitySoundManager.PlaySound(DiversitySoundManager.SoundType.WatcherScreech, true, volumeOffset, 0.5f, false, vent.transform.position, 64f, 0f, 0f);
                     source.pitch = alteredPitch;
                     // The cutoff scales with volume so that farther vents sound more muffled. A
                     // volume of 0.4 gives 9200 Hz.
