@@ -161,8 +161,6 @@ public class WatcherTests
         player.transform.position = new Vector3(0, 0, 3);
         light.transform.position = new Vector3(0, 0, 3.5f);
         Assert.InRange(Seen(), 0.85f, 0.95f);
-        player.transform.position = new Vector3(0, 0, 15);
-        light.transform.position = new Vector3(0, 0, 15.5f);
         light.enabled = false;
         Assert.Equal(0f, Seen());
         light.enabled = true;
