@@ -364,14 +364,12 @@ namespace Diversity.Monsters
             // this is set.
             RoundManager.Instance.powerOffPermanently = true;
             RoundManager.Instance.SwitchPower(false);
-            PlayerControllerB[] players = (PlayerControllerB[])UnityEngine.Object.FindObjectsOfType(typeof(PlayerControllerB));
+            PlayerControllerB[] players = UnityEngine.Object.FindObjectsOfType<PlayerControllerB>();
             foreach (PlayerControllerB player in players)
             {
                 player.JumpToFearLevel(1f);
 
-                GrabbableObject[] items = player.ItemSlots;
-
-                foreach (GrabbableObject item in items)
+                foreach (GrabbableObject item in player.ItemSlots)
                 {
                     if (item != null)
                     {

@@ -37,8 +37,7 @@ namespace Diversity.Monsters
             {
                 timeElapsed = 0f;
                 if(player == null) return;
-                GrabbableObject[] slots = player.ItemSlots;
-                foreach(GrabbableObject item in slots)
+                foreach(GrabbableObject item in player.ItemSlots)
                 {
                     if (item != null)
                     {

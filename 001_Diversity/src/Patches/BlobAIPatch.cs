@@ -31,12 +31,12 @@ internal class BlobAIPatch
             }
             // Only armature children that already have a BoxCollider get a BlobRevamp. Each one is
             // linked to the blob's single PullObjects so every part pulls toward the same place.
-            foreach (var bodyPart in __instance.transform.Find("Armature"))
+            foreach (Transform bodyPart in __instance.transform.Find("Armature"))
             {
-                var blob = ((Transform)bodyPart).gameObject.GetComponent<BlobRevamp>();
-                if (!blob && ((Transform)bodyPart).gameObject.GetComponent<BoxCollider>())
+                var blob = bodyPart.gameObject.GetComponent<BlobRevamp>();
+                if (!blob && bodyPart.gameObject.GetComponent<BoxCollider>())
                 {
-                    blob = ((Transform)bodyPart).gameObject.AddComponent<BlobRevamp>();
+                    blob = bodyPart.gameObject.AddComponent<BlobRevamp>();
                     blob.pull = pull;
                     Diversity.mls.LogInfo("Adding revamp to blob part!");
                 }

@@ -43,7 +43,7 @@ internal class BreakerBoxPatch : MonoBehaviour
             // Anger only builds when the switch leaves the power on.
             if (__instance.isPowerOn)
             {
-                var flowerAIs = (FlowermanAI[])Object.FindObjectsOfType(typeof(FlowermanAI));
+                var flowerAIs = Object.FindObjectsOfType<FlowermanAI>();
                 if (Configuration.brakenRevamp.Value)
                     foreach (var ai in flowerAIs)
                     {

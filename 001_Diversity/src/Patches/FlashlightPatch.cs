@@ -58,7 +58,6 @@ public class FlashlightPatch : MonoBehaviour
         if (Configuration.brakenRevamp.Value)
         {
             var comp = __instance.gameObject.GetComponent<FlashlightRevamp>();
-            var rb = __instance.gameObject.GetComponent<Rigidbody>();
 
             if (!comp)
             {
