@@ -23,8 +23,7 @@ namespace Diversity.Monsters
         public float timeElapsed = 0f;
         private void Start()
         {
-            // Index 3 of the asset clip arrays holds the whisper clips used here.
-            foreach (AudioClip clip in DiversityAssets.Instance.randomSoundAudioClipArray[3].audioClips)
+            foreach (AudioClip clip in DiversityAssets.Instance.randomSoundAudioClipArray[(int)DiversitySoundManager.SoundType.DressGirlWhispers].audioClips)
             {
                 audios.Add(clip);
             }

@@ -55,7 +55,7 @@ internal class BlobAIPatch
     {
         // Uses the same early exits as the original collision: a 0.25 s hit cooldown, and no hit
         // while tamed unless angered.
-        if (__instance.timeSinceHittingLocalPlayer < 0.25f || (__instance.tamedTimer > 0.0 && __instance.angeredTimer < 0.0))
+        if (__instance.timeSinceHittingLocalPlayer < 0.25f || (__instance.tamedTimer > 0f && __instance.angeredTimer < 0f))
             return;
 
         var playerControllerB = __instance.MeetsStandardPlayerCollisionConditions(other);

@@ -33,8 +33,8 @@ internal class CentipedeAIPatch
     {
         // Repeats the original damage-tick conditions so the condition is applied on the same
         // ticks the game deals damage.
-        if (__instance.damagePlayerInterval <= 0.0 && !__instance.inDroppingOffPlayerAnim &&
-            !(__instance.stunNormalizedTimer > 0.0) &&
+        if (__instance.damagePlayerInterval <= 0f && !__instance.inDroppingOffPlayerAnim &&
+            !(__instance.stunNormalizedTimer > 0f) &&
             (StartOfRound.Instance.connectedPlayersAmount > 0 || __instance.clingingToPlayer.health > 15 ||
              __instance.singlePlayerSecondChanceGiven) && __instance.clingingToPlayer != null)
         {

@@ -67,7 +67,7 @@ internal class CrawlerAIPatch
     {
         // Same 0.65 s hit cooldown as the game's own check, so the condition lines up with real
         // hits.
-        if (__instance.timeSinceHittingPlayer < 0.6499999761581421)
+        if (__instance.timeSinceHittingPlayer < 0.65f)
             return;
         var playerControllerB = __instance.MeetsStandardPlayerCollisionConditions(other);
         if (playerControllerB != null)
