@@ -236,13 +236,13 @@ namespace Diversity.Monsters
                 breaker.roundManager.SwitchPower(false);
             }
         }
-        public void CheckAnger(BreakerBoxRevamp bhv, RoundManager roundManager, PlayerControllerB player)
+        public void CheckAnger(BreakerBoxRevamp breakerRevamp, RoundManager roundManager, PlayerControllerB player)
         {
             // Default threshold when no BreakerBoxRevamp is present in the scene.
             int angerMax = 3;
-            if (bhv)
+            if (breakerRevamp)
             {
-                angerMax = bhv.anger;
+                angerMax = breakerRevamp.anger;
             }
 
             Diversity.mls.LogInfo("angerMax: " + angerMax);
@@ -281,10 +281,10 @@ namespace Diversity.Monsters
         public IEnumerator DelayVoice(WalkieTalkie[] walkies, AudioClip clip)
         {
             int angerMax = 3;
-            BreakerBoxRevamp bhv = UnityEngine.Object.FindObjectOfType<BreakerBoxRevamp>();
-            if (bhv)
+            BreakerBoxRevamp breakerRevamp = UnityEngine.Object.FindObjectOfType<BreakerBoxRevamp>();
+            if (breakerRevamp)
             {
-                angerMax = bhv.anger;
+                angerMax = breakerRevamp.anger;
             }
 
             // Audio is only played at full anger, and each in-use walkie waits 2 seconds before

@@ -58,15 +58,15 @@ internal class BlobAIPatch
         if (__instance.timeSinceHittingLocalPlayer < 0.25f || (__instance.tamedTimer > 0f && __instance.angeredTimer < 0f))
             return;
 
-        var playerControllerB = __instance.MeetsStandardPlayerCollisionConditions(other);
-        if (playerControllerB != null)
+        var player = __instance.MeetsStandardPlayerCollisionConditions(other);
+        if (player != null)
         {
-            var revamp = playerControllerB.gameObject.GetComponent<PlayerRevamp>();
+            var revamp = player.gameObject.GetComponent<PlayerRevamp>();
             if (!revamp) return;
 
             // Strength grows as health falls. At 100 health it is 1 + (1 - 1) = 1, and at 0 health
             // it is 2.
-            revamp.ApplyConditions(DamageType.Burned, 1f + (1f - (playerControllerB.health / 100f)));
+            revamp.ApplyConditions(DamageType.Burned, 1f + (1f - (player.health / 100f)));
         }
     }
 }

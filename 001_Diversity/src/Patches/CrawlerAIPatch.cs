@@ -69,14 +69,14 @@ internal class CrawlerAIPatch
         // hits.
         if (__instance.timeSinceHittingPlayer < 0.65f)
             return;
-        var playerControllerB = __instance.MeetsStandardPlayerCollisionConditions(other);
-        if (playerControllerB != null)
+        var player = __instance.MeetsStandardPlayerCollisionConditions(other);
+        if (player != null)
         {
-            var revamp = playerControllerB.gameObject.GetComponent<PlayerRevamp>();
+            var revamp = player.gameObject.GetComponent<PlayerRevamp>();
             if (!revamp) return;
 
             // 1 at full health, up to 2 at zero health.
-            revamp.ApplyConditions(DamageType.Bitten, 1f + (1f - (playerControllerB.health / 100f)));
+            revamp.ApplyConditions(DamageType.Bitten, 1f + (1f - (player.health / 100f)));
         }
     }
 }

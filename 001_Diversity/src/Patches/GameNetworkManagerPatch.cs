@@ -45,11 +45,11 @@ internal class GameNetworkManagerPatch
         {
             // The prefab is matched by its exact name "Flowerman". Adding the component to the
             // prefab makes every spawned bracken carry BrakenRevamp.
-            foreach (var prefabs in NetworkManager.Singleton.NetworkConfig.Prefabs.m_Prefabs)
+            foreach (var networkPrefab in NetworkManager.Singleton.NetworkConfig.Prefabs.m_Prefabs)
             {
-                if (prefabs.Prefab.name == "Flowerman")
+                if (networkPrefab.Prefab.name == "Flowerman")
                 {
-                    prefabs.Prefab.AddComponent<BrakenRevamp>();
+                    networkPrefab.Prefab.AddComponent<BrakenRevamp>();
                 }
             }
         }

@@ -22,14 +22,14 @@ internal class HoarderBugAIPatch
         }
         else if (!(__instance.timeSinceHittingPlayer < 0.5f))
         {
-            var playerControllerB = __instance.MeetsStandardPlayerCollisionConditions(other);
-            if (playerControllerB != null)
+            var player = __instance.MeetsStandardPlayerCollisionConditions(other);
+            if (player != null)
             {
-                var revamp = playerControllerB.gameObject.GetComponent<PlayerRevamp>();
+                var revamp = player.gameObject.GetComponent<PlayerRevamp>();
                 if (!revamp) return;
 
                 // 1 at full health, up to 2 at zero health.
-                revamp.ApplyConditions(DamageType.Mauled, 1f + (1f - (playerControllerB.health / 100f)));
+                revamp.ApplyConditions(DamageType.Mauled, 1f + (1f - (player.health / 100f)));
             }
         }
     }
