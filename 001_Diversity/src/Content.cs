@@ -1,4 +1,5 @@
 using Diversity.Misc;
+using Diversity.Patches;
 using Diversity.ScriptableObjects;
 using System.Reflection;
 using UnityEngine;
@@ -24,11 +25,11 @@ namespace Diversity
                 // The asset paths must match the names stored in the bundle exactly. The Walker is
                 // registered as a network prefab, and the Watcher goes through the spawn manager
                 // instead.
-                global::Diversity.Patches.GameNetworkManagerPatch.RegisterPrefab(MainAssets.LoadAsset<GameObject>("Assets/custom/diversity/walker/Prefab/Walker.prefab"));
+                GameNetworkManagerPatch.RegisterPrefab(MainAssets.LoadAsset<GameObject>("Assets/custom/diversity/walker/Prefab/Walker.prefab"));
                 DiversityAIManager.RegisterEnemy(MainAssets.LoadAsset<GameObject>("Assets/custom/diversity/Watcher/Watcher.prefab"));
 
                 Diversity.longBoiType = MainAssets.LoadAsset<EnemyType>("Assets/custom/diversity/walker/WalkerType.asset");
-                Diversity.watcher = MainAssets.LoadAsset<global::Diversity.ScriptableObjects.DiversityEnemy>("Assets/custom/diversity/Watcher/Watcher.asset");
+                Diversity.watcher = MainAssets.LoadAsset<DiversityEnemy>("Assets/custom/diversity/Watcher/Watcher.asset");
 
             }
         }
