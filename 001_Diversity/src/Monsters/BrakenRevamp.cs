@@ -154,14 +154,12 @@ namespace Diversity.Monsters
                         playerRevamp.lastLight = player.helmetLight;
                     foreach (GrabbableObject item in player.ItemSlots)
                     {
+                        if (item != null)
                         {
-                            if (item != null)
+                            FlashlightRevamp flashlightRevamp = item.GetComponent<FlashlightRevamp>();
+                            if (flashlightRevamp)
                             {
-                                FlashlightRevamp flashlightRevamp = item.GetComponent<FlashlightRevamp>();
-                                if (flashlightRevamp)
-                                {
-                                    flashlightRevamp.haunted = false;
-                                }
+                                flashlightRevamp.haunted = false;
                             }
                         }
                     }
