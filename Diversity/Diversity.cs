@@ -29,8 +29,8 @@ public class Diversity : BaseUnityPlugin
     readonly Harmony harmony = new(modGUID);
 
     public static Diversity Instance = null!;
-    public static new ManualLogSource mls = null!;
-    public static new ConfigFile config = null!;
+    public static ManualLogSource mls = null!;
+    public static ConfigFile config = null!;
 
 	public static EnemyType longBoiType = null!;
 
